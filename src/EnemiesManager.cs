@@ -294,7 +294,7 @@ public class EnemiesManager
             }
         }
 
-        var generatedPos = possiblePositions[Random.Range(0, possiblePositions.Count - 1)];
+        var generatedPos = possiblePositions[Random.Range(0, possiblePositions.Count)];
 
         foreach (var enemy in CurrentEnemies)
         {
