@@ -9,7 +9,6 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 
 public static partial class Host
 {
@@ -130,12 +129,12 @@ public static partial class Host
     public static GameObject Find(string path)
     {
         string[] names = path.Split('/');
-        Transform found = Engine.objects.Where(o => o.name == names[0]).OrderBy(o => o.activeInHierarchy).Last().transform;
+        GameObject found = Engine.objects.Where(o => o.name == names[0]).OrderBy(o => o.activeInHierarchy).LastOrDefault();
         foreach (string name in names.Skip(1))
         {
-            found = found.FindChild(name);
+            found = found?.transform.FindChild(name)?.gameObject;
         }
-        return found.gameObject;
+        return found ?? throw new ArgumentException("no object " + path);
     }
 
     private static float Number(string word)

@@ -3,6 +3,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Host
 {
@@ -120,9 +121,9 @@ public static partial class Host
     {
         GameObject gameObject = new GameObject(name);
         gameObject.AddComponent<RectTransform>();
-        gameObject.AddComponent<UnityEngine.UI.Text>();
-        gameObject.AddComponent<UnityEngine.UI.Image>();
-        gameObject.AddComponent<UnityEngine.UI.RawImage>();
+        gameObject.AddComponent<Text>();
+        gameObject.AddComponent<Image>();
+        gameObject.AddComponent<RawImage>();
         gameObject.AddComponent<Animator>();
         gameObject.AddComponent<Rigidbody>();
         gameObject.AddComponent<AudioSource>();
