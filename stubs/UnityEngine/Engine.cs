@@ -116,7 +116,7 @@ namespace UnityEngine
             bool running = false;
             try
             {
-                running = Live(routine.owner) && routines.Contains(routine) && routine.body.MoveNext();
+                running = Live(routine.owner) && routine.body.MoveNext();
             }
             catch (Exception e)
             {
