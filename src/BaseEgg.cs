@@ -245,8 +245,8 @@ public abstract class BaseEgg : MonoBehaviour
                 break;
             case 11: // Colisión con la cabeza
                 GetComponent<Animator>().SetInteger("step", 6);
-                // isDead is set before the delayed coroutines resume, so pending advance, attack
-                // and end-of-stab callbacks see it and do nothing.
+                // isDead is set before the delayed coroutines resume, so pending advance, attack,
+                // stab and shield-recovery callbacks see it and do nothing.
                 this.isDead = true;
                 StartCoroutine(DeactiveCollidersWithDelay());
                 // Colliders stay on for a second so the death animation can still collide, then
@@ -259,11 +259,14 @@ public abstract class BaseEgg : MonoBehaviour
     protected virtual IEnumerator OnMaxPositionAttack1()
     {
         yield return new WaitForSeconds(Attack1AnimationMaxPointTime);
-        GameObject.Find("milk_box_wall").GetComponent<MilkBoxWall>().HitAttack1();
-        // Each stab adds to the global leak rate per second rather than removing a fixed amount.
-        Hud.CurrentMilkLeakPercentPerSecond += Attack1LeakDamage;
-        audioSource.clip = attack_01_fx;
-        audioSource.Play();
+        if (!this.isDead)
+        {
+            GameObject.Find("milk_box_wall").GetComponent<MilkBoxWall>().HitAttack1();
+            // Each stab adds to the global leak rate per second rather than removing a fixed amount.
+            Hud.CurrentMilkLeakPercentPerSecond += Attack1LeakDamage;
+            audioSource.clip = attack_01_fx;
+            audioSource.Play();
+        }
     }
 
     protected virtual IEnumerator OnEndAtack1()
@@ -329,6 +332,10 @@ public abstract class BaseEgg : MonoBehaviour
     protected virtual IEnumerator OnEndShieldAnimation()
     {
         yield return new WaitForSeconds(1.8f);
+        if (this.isDead)
+        {
+            yield break;
+        }
         // Resume by what was interrupted: landing and walking restart, any advance phase restarts
         // from step 3, and an interrupted attack retreats via step 9.
         switch (this.LastStep)

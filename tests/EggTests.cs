@@ -43,6 +43,10 @@ public class EggTests : Play
         Assert.Equal(0.008f, Hud.CurrentMilkLeakPercentPerSecond);
         Run("wait 1.5");
         Assert.Equal(9, Egg("egg_toothpick_no_shield").CurrentStep);
+
+        Egg("egg_toothpick_no_shield").ChangeStep(6);
+        Run("wait 0.5", "click catapult OnSpoonMaxHeight", "hit egg_toothpick_no_shield/head olive_bullet", "wait 2");
+        Assert.Equal(0.008f, Hud.CurrentMilkLeakPercentPerSecond);
     }
 
     [Fact]
@@ -90,5 +94,9 @@ public class EggTests : Play
         Run("wait 0.2");
         Assert.Equal(0, egg.CurrentStep);
         Assert.True(egg.transform.position.y > y);
+
+        Run("click catapult OnSpoonMaxHeight", "hit egg_toothpick_shielded/shield olive_bullet", "wait 1", "click catapult OnSpoonMaxHeight", "hit egg_toothpick_shielded/head olive_bullet", "wait 1");
+        Assert.Equal(11, egg.CurrentStep);
+        Assert.Equal(6, egg.GetComponent<Animator>().integers["step"]);
     }
 }
