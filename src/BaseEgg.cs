@@ -28,6 +28,8 @@ public abstract class BaseEgg : MonoBehaviour
 
     // Cache
     private Collider currentColliderToDisable;
+    // The delayed advance, attack or end of stab that a shield hit cancels.
+    private Coroutine pendingStepChange;
 
     #region Settings
 
@@ -135,7 +137,7 @@ public abstract class BaseEgg : MonoBehaviour
                         this.inRangeForAttack1 = true;
                         GetComponent<Animator>().SetInteger("step", 3);
                         StartCoroutine(OnMaxPositionAttack1());
-                        StartCoroutine(OnEndAtack1());
+                        this.pendingStepChange = StartCoroutine(OnEndAtack1());
                     }
                 }
                 break;
@@ -199,7 +201,7 @@ public abstract class BaseEgg : MonoBehaviour
                     this.positionToAttack = EnemiesManager.Instance.GenerateNewAttackPosition(transform, positionToAttack);
                 }
 
-                StartCoroutine(OnEndDelayBeforeAdvance(delayBeforeAdvance));
+                this.pendingStepChange = StartCoroutine(OnEndDelayBeforeAdvance(delayBeforeAdvance));
 
                 break;
             case 4:
@@ -215,7 +217,7 @@ public abstract class BaseEgg : MonoBehaviour
                 // chance.
                 int attackType = UnityEngine.Random.Range(1, 3);
 
-                StartCoroutine(OnEndDelayBeforeAttack(delayBeforeAttack, attackType));
+                this.pendingStepChange = StartCoroutine(OnEndDelayBeforeAttack(delayBeforeAttack, attackType));
 
                 break;
             case 6:
@@ -240,6 +242,10 @@ public abstract class BaseEgg : MonoBehaviour
                 GetComponent<Animator>().SetInteger("step", 4);
                 break;
             case 10: // Colisión con el escudo
+                if (this.pendingStepChange != null)
+                {
+                    StopCoroutine(this.pendingStepChange);
+                }
                 GetComponent<Animator>().SetInteger("step", 5);
                 StartCoroutine(OnEndShieldAnimation());
                 break;

@@ -98,5 +98,13 @@ public class EggTests : Play
         Run("click catapult OnSpoonMaxHeight", "hit egg_toothpick_shielded/shield olive_bullet", "wait 1", "click catapult OnSpoonMaxHeight", "hit egg_toothpick_shielded/head olive_bullet", "wait 1");
         Assert.Equal(11, egg.CurrentStep);
         Assert.Equal(6, egg.GetComponent<Animator>().integers["step"]);
+
+        BaseEgg landing = (Object.Instantiate(Get<Kitchen>("kitchen").toothPickShieldedPrefab, Kitchen.ENEMY_START_POSITION, Quaternion.identity) as Transform).GetComponent<BaseEgg>();
+        for (int frame = 0; frame < 2000 && landing.CurrentStep != 3; frame++)
+        {
+            Run("wait 0.01");
+        }
+        Run("click catapult OnSpoonMaxHeight", "hit egg_toothpick_shielded/shield olive_bullet", "wait 0.5");
+        Assert.Equal(10, landing.CurrentStep);
     }
 }

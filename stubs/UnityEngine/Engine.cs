@@ -16,17 +16,9 @@ namespace UnityEngine
     {
         public static readonly List<GameObject> objects = new List<GameObject>();
 
-        private static readonly List<Routine> routines = new List<Routine>();
+        internal static readonly List<Coroutine> routines = new List<Coroutine>();
         private static double time;
         private static int frame;
-
-        private class Routine
-        {
-            public MonoBehaviour owner;
-            public IEnumerator body;
-            public double resumeAt;
-            public int frame;
-        }
 
         /// <summary>
         /// One frame: Awake for new scripts, Start before a script's first Update, Update for
@@ -48,9 +40,9 @@ namespace UnityEngine
             {
                 script.Send("Update");
             }
-            foreach (Routine routine in routines.ToList())
+            foreach (Coroutine routine in routines.ToList())
             {
-                if (routine.frame < frame && time >= routine.resumeAt - 1e-6)
+                if (routines.Contains(routine) && routine.frame < frame && time >= routine.resumeAt - 1e-6)
                 {
                     Step(routine);
                 }
@@ -104,14 +96,15 @@ namespace UnityEngine
             }
         }
 
-        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
         {
-            Routine routine = new Routine { owner = owner, body = body };
+            Coroutine routine = new Coroutine { owner = owner, body = body };
             routines.Add(routine);
             Step(routine);
+            return routine;
         }
 
-        private static void Step(Routine routine)
+        private static void Step(Coroutine routine)
         {
             bool running = false;
             try
@@ -140,6 +133,17 @@ namespace UnityEngine
         {
             return script.gameObject.inScene && script.gameObject.activeInHierarchy && script.gameObject.components.Contains(script);
         }
+    }
+
+    /// <summary>
+    /// A running coroutine, as StartCoroutine hands it back for StopCoroutine.
+    /// </summary>
+    public sealed class Coroutine
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator body;
+        internal double resumeAt;
+        internal int frame;
     }
 
     public sealed class WaitForSeconds
