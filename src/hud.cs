@@ -632,6 +632,8 @@ public class Hud : MonoBehaviour {
 			for (int i = 0; i < fingersRemovedSilently.Count; i++) {
 				FingerRemoved(fingersRemovedSilently[i]);
 			}
+			
+			RefreshCameraZoom();
 		}
 		else if (Application.platform == RuntimePlatform.WindowsEditor) {
 			simulateTouchWithMouse();
@@ -790,14 +792,10 @@ public class Hud : MonoBehaviour {
 			
 			if (touch.position.y > hudHeight) {
 				
-				// A finger resting on the fire button never pans or zooms. Both calls below run
-				// for each moving finger above the HUD, so with two such fingers zoom is applied
-				// twice in one frame.
+				// A finger resting on the fire button never pans. Zoom runs once a frame, in
+				// UpdateTouchInfo, after every finger has moved.
 				if (touch.fingerId != fingerIdTouchingButtonFire) {
 					RefreshCameraHorizontalPosition();
-				}
-				if (touch.fingerId != fingerIdTouchingButtonFire) {
-					RefreshCameraZoom(); 
 				}
 			}	
 		}
