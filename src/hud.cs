@@ -871,12 +871,11 @@ public class Hud : MonoBehaviour {
 			int lonelyFingerId = -1;
 			
 			
-			// If the fire-button finger is also tracked, it is skipped. Otherwise the first entry
-			// in dictionary enumeration order is taken, which is also the only entry above the HUD
-			// only when no other finger is held in the HUD.
-			if(fingersPositions.ContainsKey(fingerIdTouchingButtonFire)) {	// if MainScreen is touched *besides the fire butto* find the other one
+			// While a finger is held in the HUD (fire or angle button), the one above the HUD is
+			// found. Otherwise the first entry in dictionary enumeration order is the only one.
+			if(fingersPositions.Count > FingersOnMainScreen()) {	// if MainScreen is touched *besides the HUD* find the finger above it
 				foreach(KeyValuePair<int, FingerDetails> pair in fingersPositions) {
-					if(pair.Key != fingerIdTouchingButtonFire) {
+					if(pair.Key != fingerIdTouchingButtonFire && pair.Value.CurrentPosition.y > hudHeight) {
 						lonelyFingerId = pair.Key;
 						break;
 					}
@@ -918,24 +917,23 @@ public class Hud : MonoBehaviour {
 	private void RefreshCameraZoom() {
 		try {
 			
-			// Zoom needs two or more fingers above the HUD. The two fingers chosen by the else
-			// branch are the first two dictionary entries, which may include a finger resting in
-			// the HUD.
+			// Zoom needs two or more fingers above the HUD. While a finger is held in the HUD, the
+			// first two above it are chosen; otherwise the first two dictionary entries.
 			if (FingersOnMainScreen() > 1) {	// if there are more than 1 finger on MainScreen
 			
 				int fingerId1 = -1;
 				int fingerId2 = -1;
 				
-				if(fingersPositions.ContainsKey(fingerIdTouchingButtonFire)) {
-					foreach(KeyValuePair<int, FingerDetails> pair in fingersPositions) {	// find one finger (fire button excluded)
-						if(pair.Key != fingerIdTouchingButtonFire) {
+				if(fingersPositions.Count > FingersOnMainScreen()) {
+					foreach(KeyValuePair<int, FingerDetails> pair in fingersPositions) {	// find one finger (HUD excluded)
+						if(pair.Key != fingerIdTouchingButtonFire && pair.Value.CurrentPosition.y > hudHeight) {
 							fingerId1 = pair.Key;
 							break;
 						}
 					}
 					
-					foreach(KeyValuePair<int, FingerDetails> pair in fingersPositions) {	// find lonley second finger (fire button and fingerId1 excluded)
-						if(pair.Key != fingerIdTouchingButtonFire && pair.Key != fingerId1) {
+					foreach(KeyValuePair<int, FingerDetails> pair in fingersPositions) {	// find lonley second finger (HUD and fingerId1 excluded)
+						if(pair.Key != fingerIdTouchingButtonFire && pair.Key != fingerId1 && pair.Value.CurrentPosition.y > hudHeight) {
 							fingerId2 = pair.Key;
 							break;
 						}

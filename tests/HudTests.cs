@@ -81,6 +81,11 @@ public class HudTests : Play
             Run("mouse up", "wait 0.01", "mouse 400 300", "wait 0.01", "mouse 300 300", "wait 0.01");
         }
         Assert.Equal(40f, Host.Find("mainCamera").transform.position.x);
+
+        Run("mouse up", "platform Android", "wait 0.01", "touch 1 Began 40 50", "wait 0.01", "touch 1 Stationary 40 50", "touch 2 Began 300 300", "wait 0.01", "touch 1 Stationary 40 50", "touch 2 Moved 400 300", "wait 0.01");
+        Assert.Equal(40f - 20f / 3, Host.Find("mainCamera").transform.position.x, 3);
+        Run("touch 1 Stationary 40 50", "touch 2 Stationary 400 300", "touch 3 Began 750 50", "wait 0.01", "touch 1 Stationary 40 50", "touch 3 Stationary 750 50", "touch 2 Moved 500 300", "wait 0.01");
+        Assert.Equal(40f - 40f / 3, Host.Find("mainCamera").transform.position.x, 3);
     }
 
     [Fact]
@@ -98,6 +103,9 @@ public class HudTests : Play
             Run("touch 1 Began 390 300", "touch 2 Began 410 300", "wait 0.01", "touch 1 Moved 100 300", "touch 2 Moved 700 300", "wait 0.01", "wait 0.01");
         }
         Assert.Equal(0f, Host.Find("mainCamera").transform.position.z);
+
+        Run("touch 3 Began 40 50", "touch 1 Began 100 300", "touch 2 Began 700 300", "wait 0.01", "touch 3 Stationary 40 50", "touch 1 Moved 390 300", "touch 2 Moved 410 300", "wait 0.01");
+        Assert.Equal(-5.8f, Host.Find("mainCamera").transform.position.z, 3);
     }
 
     [Fact]
