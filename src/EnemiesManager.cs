@@ -65,7 +65,7 @@ public class EnemiesManager
         level2.Rounds.Add(rounds2);
         if (difficulty > 0)
         {
-            level2Positions0.AddEnemy(35, EnemyType.Knife);
+            rounds2.AddEnemy(35, EnemyType.Knife);
         }
         // Extra rounds come every 3 steps and alternate on i parity. Difficulty 8 gives i = 1, 4,
         // 7: plain, shielded, plain.
