@@ -11,7 +11,7 @@ public class SodaCapShield : MonoBehaviour
     void Start()
     {
         // Expects the BaseEgg on the parent object.
-        this.egg = transform.parent.gameObject.GetComponent<BaseEgg>() as BaseEgg;
+        this.egg = transform.parent.gameObject.GetComponent<BaseEgg>();
     }
 
     // Update is called once per frame
@@ -24,7 +24,7 @@ public class SodaCapShield : MonoBehaviour
     {
         if (collision.gameObject.name.Contains("olive_bullet"))
         {
-            Olive currentBullet = collision.gameObject.GetComponent<Olive>() as Olive;
+            Olive currentBullet = collision.gameObject.GetComponent<Olive>();
             // Only a free-falling olive stuns, and clearing the flag stops it also counting as a
             // head hit.
             if (currentBullet.GetIsFreeFalling() && !this.egg.IsDead())

@@ -232,7 +232,7 @@ public class Hud : MonoBehaviour {
 		float milkBoxCenterX = hudBarsAreaStartPosX + milkBoxCenterPosX;
 		
 		RectTransform milkBoxCenter_RT = milk_amount_box_center.GetComponent<RectTransform>();	
-		milkBoxCenter_RT.anchoredPosition = new Vector3(milkBoxCenterX, milkBarMarginTop);;
+		milkBoxCenter_RT.anchoredPosition = new Vector3(milkBoxCenterX, milkBarMarginTop);
 		// The stretch lets the center piece fill the gap between the left and right end caps, each
 		// 13/100 of the HUD height wide.
 		float scaleX = (milkBarMaxWidth - milkBoxCenterPosX * 2f) / 82f; // center box's width is 82px
@@ -583,7 +583,7 @@ public class Hud : MonoBehaviour {
 		// This width subtracts two bar margins, unlike the width used for the dots in SetHudSize.
 		// 0 percent puts the arrow centred on the bar's left edge.
 		float firePowerBarMaxWidth = Screen.width - hudBarsStartPosX - spoonButtonWidth * 0.7f - barBgPosX * 2; 
-		float newPosX = arrowMarginLeft + (float)CurrentFirePowerPercent * firePowerBarMaxWidth / 100f;
+		float newPosX = arrowMarginLeft + CurrentFirePowerPercent * firePowerBarMaxWidth / 100f;
 		
 		firePowerArrow.GetComponent<RectTransform>().anchoredPosition = new Vector2(newPosX, arrowMarginTop);
 	}
