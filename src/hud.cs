@@ -1128,9 +1128,8 @@ public class Hud : MonoBehaviour {
 	private void UpdateFirePowerRedBar () {
 		float barBgPosX = hudHeight * 3.20f/100;
 		float scale = hudHeight / 100f; // box height is 100px
-		float scaleY = 0;
-		// The red bar's X scale is kept in scaleY. When timeTouchButtonFire is 0 it stays 0, so
-		// the bar collapses to nothing.
+		float scaleX = 0;
+		// When timeTouchButtonFire is 0 the X scale stays 0, so the bar collapses to nothing.
 		if (timeTouchButtonFire > 0) {
 			float firePowerBarMaxWidth = Screen.width - hudBarsStartPosX - spoonButtonWidth * 0.7f - barBgPosX * 2; 
 			// The red bar width divides by 34 rather than the 47 used for the bar background, so
@@ -1141,19 +1140,19 @@ public class Hud : MonoBehaviour {
 			// the pitch keep their last values from the else branch, so the percent stops just
 			// below 100.
 			if (timeTouchButtonFire > TIME_TO_FILL_RED_BAR) {
-				scaleY = maxScaleX;
+				scaleX = maxScaleX;
 			}
 			else {
 				// Linear charge. After 2.5 s of a 5 s fill the scale is half of maxScaleX and the
 				// power is 50 percent.
-				scaleY = timeTouchButtonFire * maxScaleX / TIME_TO_FILL_RED_BAR;
+				scaleX = timeTouchButtonFire * maxScaleX / TIME_TO_FILL_RED_BAR;
 				// Pitch rises from 1.2 at the start to 2.45 at 5 s.
 				audioSource_1.pitch = timeTouchButtonFire/4 + 1.2f;
-				CurrentFirePowerPercent = 100f * scaleY / maxScaleX;
+				CurrentFirePowerPercent = 100f * scaleX / maxScaleX;
 			}
 		}
 		
-		fire_power_red_bar.GetComponent<RectTransform>().localScale = new Vector3(scaleY, scale);
+		fire_power_red_bar.GetComponent<RectTransform>().localScale = new Vector3(scaleX, scale);
 	}
 	
 	private void UpdateMilkAmountWhiteBar () {
