@@ -269,21 +269,21 @@ public class EnemiesManager
     /// </summary>
     public int GenerateNewAttackPosition(Transform egg, float currentAttackPosition)
     {
-        var validPositions = new List<int>();
+        var takenPositions = new List<int>();
         foreach (var enemy in CurrentEnemies)
         {
             // Enemies sitting at currentAttackPosition are not counted as holding it, so that slot
             // stays a candidate.
             if (enemy.Created && !enemy.IsDead && enemy.AttackPosition != currentAttackPosition)
             {
-                validPositions.Add(enemy.AttackPosition);
+                takenPositions.Add(enemy.AttackPosition);
             }
         }
 
         var possiblePositions = new List<int>();
         for (int i = 0; i < 30; i += 2)
         {
-            if (!validPositions.Contains(i))
+            if (!takenPositions.Contains(i))
             {
                 possiblePositions.Add(i);
             }
