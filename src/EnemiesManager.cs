@@ -60,12 +60,12 @@ public class EnemiesManager
         {
             level2Positions0.AddEnemy(35, EnemyType.ToothPickNoShield);
         }
-        var rounds2 = new Round();
-        rounds2.AddEnemy(10, EnemyType.ToothPickNoShield);
-        level2.Rounds.Add(rounds2);
+        var level2Positions1 = new Round();
+        level2Positions1.AddEnemy(10, EnemyType.ToothPickNoShield);
+        level2.Rounds.Add(level2Positions1);
         if (difficulty > 0)
         {
-            rounds2.AddEnemy(35, EnemyType.Knife);
+            level2Positions1.AddEnemy(35, EnemyType.Knife);
         }
         // Extra rounds come every 3 steps and alternate on i parity. Difficulty 8 gives i = 1, 4,
         // 7: plain, shielded, plain.
@@ -97,9 +97,9 @@ public class EnemiesManager
         var level4Positions0 = new Round();
         level4Positions0.AddEnemy(0, EnemyType.Fork);
         level4.Rounds.Add(level4Positions0);
-        var round1 = new Round();
-        round1.AddEnemy(10, EnemyType.ToothPickNoShield);
-        level4.Rounds.Add(round1);
+        var level4Positions1 = new Round();
+        level4Positions1.AddEnemy(10, EnemyType.ToothPickNoShield);
+        level4.Rounds.Add(level4Positions1);
         for (int i = 1; i < difficulty; i += 3)
         {
             var nextRound = new Round();
@@ -110,9 +110,9 @@ public class EnemiesManager
         LevelsEnemiesPositions.Add(level4);
 
         var level5 = new LevelEnemiesPositions();
-        var round5 = new Round();
-        round5.AddEnemy(0, EnemyType.ToothPick);
-        level5.Rounds.Add(round5);
+        var level5Positions0 = new Round();
+        level5Positions0.AddEnemy(0, EnemyType.ToothPick);
+        level5.Rounds.Add(level5Positions0);
         for (int i = 1; i < difficulty; i += 2)
         {
             var nextRound = new Round();
