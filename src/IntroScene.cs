@@ -391,8 +391,8 @@ public class IntroScene : MonoBehaviour {
 		StartCoroutine(EggBadPushingTomatoeChild());
 
 		// rosto do tomatinho preocupado
-		SkinnedMeshRenderer tomatoRedRenderer = tomatoChild_0.FindChild("tomato_child_1").GetComponent<SkinnedMeshRenderer>();
-		tomatoRedRenderer.material = materialTomatoChildLookingDown;
+		SkinnedMeshRenderer tomatoChildRenderer = tomatoChild_0.FindChild("tomato_child_1").GetComponent<SkinnedMeshRenderer>();
+		tomatoChildRenderer.material = materialTomatoChildLookingDown;
 		tomatoChild_0.GetComponent<Animator>().SetInteger("step", 1);
 
 		// The camera tracks the olive's x and stays 7 units behind the child in z until the child
@@ -446,8 +446,8 @@ public class IntroScene : MonoBehaviour {
 		rb.AddForce(new Vector3(0, 200, -80));
 
 		// assusta o tomatinho
-		SkinnedMeshRenderer tomatoRedRenderer = tomatoChild_0.FindChild("tomato_child_1").GetComponent<SkinnedMeshRenderer>();
-		tomatoRedRenderer.material = materialTomatoChildTerror;
+		SkinnedMeshRenderer tomatoChildRenderer = tomatoChild_0.FindChild("tomato_child_1").GetComponent<SkinnedMeshRenderer>();
+		tomatoChildRenderer.material = materialTomatoChildTerror;
 		tomatoChild_0.GetComponent<Animator>().SetInteger("step", 4);
 
 		// som do grito de assustado do tomate desequilibrado
