@@ -687,15 +687,15 @@ public class Hud : MonoBehaviour {
 			// AngleButtons logics
 			//********************************************
 			
-			float angleButtonMarginLeft = hudHeight * 86/100;
-			// The x limits are 0.86 and 1.72 HUD heights; they do not match the button sizes set
-			// in SetHudSize. A touch exactly at 0.86 hits neither button.
-			float angleButtonDiameter = hudHeight * 172/100;
+			float angleButtonLessRightX = hudHeight * 86/100;
+			// The minus button ends at 0.86 HUD heights and the plus button at 1.72 (margins of 0.07,
+			// diameters of 0.79, as laid out in SetHudSize). A touch exactly at 0.86 hits neither.
+			float angleButtonPlusRightX = hudHeight * 172/100;
 			
 			//AngleButtonToMinus || AngleButtonToMinus
 			if (fingerIdTouchingButtonAngleLess == -1) {
 				
-				if (touch.position.x < angleButtonMarginLeft) {	// AngleButtonToMinus touched
+				if (touch.position.x < angleButtonLessRightX) {	// AngleButtonToMinus touched
 					
 					fingerIdTouchingButtonAngleLess = touch.fingerId;
 					timeTouchButtonAngleLess = 0;
@@ -707,9 +707,9 @@ public class Hud : MonoBehaviour {
 			//AngleButtonToPlus || AngleButtonToMinus
 			if (fingerIdTouchingButtonAnglePlus == -1) {
 				
-				if (touch.position.x > angleButtonMarginLeft) {	// AngleButtonToPlus touched
+				if (touch.position.x > angleButtonLessRightX) {	// AngleButtonToPlus touched
 
-					if (touch.position.x < angleButtonDiameter) {
+					if (touch.position.x < angleButtonPlusRightX) {
 						
 						fingerIdTouchingButtonAnglePlus = touch.fingerId;
 						timeTouchButtonAnglePlus = 0;
@@ -758,15 +758,15 @@ public class Hud : MonoBehaviour {
 			// AngleButtons logics
 			//********************************************
 			
-			float angleButtonMarginLeft = hudHeight * 86/100;
-			float angleButtonDiameter = hudHeight * 172/100;
+			float angleButtonLessRightX = hudHeight * 86/100;
+			float angleButtonPlusRightX = hudHeight * 172/100;
 			
 			//AngleButtonToMinus || AngleButtonToMinus
 			if (touch.fingerId == fingerIdTouchingButtonAngleLess) {
 				
 				// The minus button's finger is released on leaving its area and does not change
 				// the angle. A finger can still start on the plus side after that.
-				if (touch.position.y > hudHeight || touch.position.x > angleButtonMarginLeft || touch.position.y <= 0) {
+				if (touch.position.y > hudHeight || touch.position.x > angleButtonLessRightX || touch.position.y <= 0) {
 					
 					fingerIdTouchingButtonAngleLess = -1;
 					timeTouchButtonAngleLess = 0;
@@ -777,7 +777,7 @@ public class Hud : MonoBehaviour {
 			//AngleButtonToPlus || AngleButtonToMinus
 			if (touch.fingerId == fingerIdTouchingButtonAnglePlus) {
 				
-				if (touch.position.y > hudHeight || touch.position.x < angleButtonMarginLeft || touch.position.x > angleButtonDiameter) {
+				if (touch.position.y > hudHeight || touch.position.x < angleButtonLessRightX || touch.position.x > angleButtonPlusRightX) {
 					
 					fingerIdTouchingButtonAnglePlus = -1;
 					timeTouchButtonAnglePlus = 0;
@@ -1022,15 +1022,15 @@ public class Hud : MonoBehaviour {
 				timeTouchButtonFire = 0;
 			}
 			
-			float angleButtonMarginLeft = hudHeight * 86/100;
-			float angleButtonDiameter = hudHeight * 172/100;
+			float angleButtonLessRightX = hudHeight * 86/100;
+			float angleButtonPlusRightX = hudHeight * 172/100;
 			
 			// AngleButtonToMinus || AngleButtonToMinus
 			bool angleLessTouched = false;
 			
 			if (Input.GetMouseButton(0)) {
 				if (Input.mousePosition.y <= hudHeight) {		// HUD zone
-					if (Input.mousePosition.x < angleButtonMarginLeft) {	// less
+					if (Input.mousePosition.x < angleButtonLessRightX) {	// less
 						if (fingerIdTouchingButtonAngleLess == -1) {
 							// Both angle buttons use id 7. Only its comparison with -1 matters,
 							// since no removal path is used in editor mode.
@@ -1053,8 +1053,8 @@ public class Hud : MonoBehaviour {
 			
 			if (Input.GetMouseButton(0)) {
 				if (Input.mousePosition.y <= hudHeight) {		// HUD zone
-					if (Input.mousePosition.x > angleButtonMarginLeft) {	// plus
-						if (Input.mousePosition.x <= angleButtonDiameter) {
+					if (Input.mousePosition.x > angleButtonLessRightX) {	// plus
+						if (Input.mousePosition.x <= angleButtonPlusRightX) {
 							if (fingerIdTouchingButtonAnglePlus == -1) {
 								fingerIdTouchingButtonAnglePlus = 7;		// simulate finger id
 								timeTouchButtonAnglePlus = 0;
