@@ -69,8 +69,8 @@ public class Hud : MonoBehaviour {
 	#region private fields
 	
 	// audio
-	private AudioSource audioSource_1;
-	private AudioSource audioSource_2;
+	private AudioSource firePowerAudioSource;
+	private AudioSource angleChangeAudioSource;
 	private AudioSource bgMusicAudioSource;
 	
 	// touch fields
@@ -339,8 +339,8 @@ public class Hud : MonoBehaviour {
 	}
 	
 	private void InitReferences() {
-		audioSource_1 = GetComponent<AudioSource>();
-		audioSource_2 = GameObject.Find("hud_bg").GetComponent<AudioSource>();
+		firePowerAudioSource = GetComponent<AudioSource>();
+		angleChangeAudioSource = GameObject.Find("hud_bg").GetComponent<AudioSource>();
 		bgMusicAudioSource = kitchen.GetComponent<AudioSource>();
 	}
 	
@@ -473,7 +473,7 @@ public class Hud : MonoBehaviour {
 		
 		refreshHudAngleImage();
 		
-		audioSource_2.Play();
+		angleChangeAudioSource.Play();
 	}
 	
 	public void ChangeAnglePlus () {
@@ -488,8 +488,8 @@ public class Hud : MonoBehaviour {
 		refreshHudAngleImage();
 		
 		// The loop flag is cleared only on the plus path.
-		audioSource_2.loop = false;
-		audioSource_2.Play();
+		angleChangeAudioSource.loop = false;
+		angleChangeAudioSource.Play();
 	}
 	
 	private void refreshHudAngleImage () {
@@ -670,9 +670,9 @@ public class Hud : MonoBehaviour {
 					// Otherwise the touch is ignored and lifting it later fires nothing.
 					if (catapult.GetComponent<Catapult>().GetHasOlive() && !catapult.GetComponent<Catapult>().GetIsFiringOlive()) {
 						
-						audioSource_1.clip = IncreasingPowerFx;
-						audioSource_1.loop = true;
-						audioSource_1.Play();
+						firePowerAudioSource.clip = IncreasingPowerFx;
+						firePowerAudioSource.loop = true;
+						firePowerAudioSource.Play();
 						
 						fingerIdTouchingButtonFire = touch.fingerId;
 						timeTouchButtonFire = 0;
@@ -747,7 +747,7 @@ public class Hud : MonoBehaviour {
 				if (touch.position.y > hudHeight || touch.position.x < Screen.width - spoonButtonWidth || touch.position.x >= Screen.width || touch.position.y <= 0) {
 					
 					catapult.GetComponent<Catapult>().Fire();		// fire the catapult
-					audioSource_1.Stop();
+					firePowerAudioSource.Stop();
 					
 					fingerIdTouchingButtonFire = -1;
 					timeTouchButtonFire = 0;
@@ -821,7 +821,7 @@ public class Hud : MonoBehaviour {
 			// triggers exactly one shot.
 			if (fingerIdTouchingButtonFire > -1) {
 				catapult.GetComponent<Catapult>().Fire();		// fire the catapult only if it was
-				audioSource_1.Stop();
+				firePowerAudioSource.Stop();
 			}
 			
 			fingerIdTouchingButtonFire = -1;
@@ -998,9 +998,9 @@ public class Hud : MonoBehaviour {
 						
 						if (catapult.GetComponent<Catapult>().GetHasOlive() && !catapult.GetComponent<Catapult>().GetIsFiringOlive()) {
 							if (fingerIdTouchingButtonFire == -1) {
-								audioSource_1.clip = IncreasingPowerFx;
-								audioSource_1.loop = true;
-								audioSource_1.Play();
+								firePowerAudioSource.clip = IncreasingPowerFx;
+								firePowerAudioSource.loop = true;
+								firePowerAudioSource.Play();
 							}
 							
 							// Id 1 stands for the mouse on the fire button. Fire happens on the
@@ -1015,7 +1015,7 @@ public class Hud : MonoBehaviour {
 			if (!fireButtonTouched) {
 				if (fingerIdTouchingButtonFire > -1) {
 					catapult.GetComponent<Catapult>().Fire();		// fire the catapult
-					audioSource_1.Stop();
+					firePowerAudioSource.Stop();
 				}
 				
 				fingerIdTouchingButtonFire = -1;
@@ -1147,7 +1147,7 @@ public class Hud : MonoBehaviour {
 				// power is 50 percent.
 				scaleX = timeTouchButtonFire * maxScaleX / TIME_TO_FILL_RED_BAR;
 				// Pitch rises from 1.2 at the start to 2.45 at 5 s.
-				audioSource_1.pitch = timeTouchButtonFire/4 + 1.2f;
+				firePowerAudioSource.pitch = timeTouchButtonFire/4 + 1.2f;
 				CurrentFirePowerPercent = 100f * scaleX / maxScaleX;
 			}
 		}
